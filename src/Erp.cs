@@ -13,14 +13,14 @@ namespace DokumentLibrary
     /// </summary>
     public class Erp
     {
-        public dsDokument dokument;
-        public dsKontrahenci kontrahenci;
-        public dsCrmTask taski;
-        public dsCechy cechy;
-        public dsPowiadomienia powiadomienia;
-        public dsRCP RCP;
-        public dsKsiegowosc ksiegowosc;
-        public dsKonfiguracja konfig;
+        public dsDokument dokument = new dsDokument();
+        public dsKontrahenci kontrahenci = new dsKontrahenci();
+        public dsCrmTask taski = new dsCrmTask();
+        public dsCechy cechy = new dsCechy();
+        public dsPowiadomienia powiadomienia = new dsPowiadomienia();
+        public dsRCP RCP = new dsRCP();
+        public dsKsiegowosc ksiegowosc = new dsKsiegowosc();
+        public dsKonfiguracja konfig = new dsKonfiguracja();
 
 
         /// <summary>
@@ -77,6 +77,7 @@ namespace DokumentLibrary
             // parms; the rest never see them.
             parms = dsSchematyImportu.ParmsParser(parms);
             Log.LogAdd("Paramtry po parsowaniu " + parms, 4);
+            PolaczRemoteSql(schemat);
             if (schemat.Isc_Rodzaj == 1)
             {
                 dokument.importSchemat(schemat, pokazform, ekranposredni, import, procedura);

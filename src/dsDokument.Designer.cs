@@ -112,7 +112,7 @@ namespace DokumentLibrary {
 
             ArrayList docList = new System.Collections.ArrayList();
             
-            dsDokument b=null;
+            dsDokument b = nrdokIx >= 0 ? null : new dsDokument();
             string nrDok="";
 
 
@@ -330,7 +330,6 @@ namespace DokumentLibrary {
             if (jm != "")
             {
                 newrow.UnitOfMeasure = jm;
-                newrow.Code = jm;
             }
 
             String vat = getParametrPCMLine("Vat", line);
@@ -397,7 +396,7 @@ namespace DokumentLibrary {
 
             /////CenaSp{n10.01}
             String cenaSP = getParametrPCMLine("CenaSp", line);
-            if (ceNSU != "")
+            if (cenaSP != "")
             {
                 try
                 {
@@ -952,7 +951,7 @@ namespace DokumentLibrary {
                 currRow.TrN_NumerPelny = this.InvoiceNumber;
                 currRow.TrN_DataDok = this.InvoiceDate;
                 currRow.TrN_DataOpe = this.SalesDate;
-                currRow.TrN_DataDok = this.InvoicePaymentDueDate;
+                currRow.TrN_Termin = this.InvoicePaymentDueDate;
                 currRow.TrN_PodmiotGLN = this.SellerILN;
                 currRow.TrN_PodNipKraj = this.SellerTaxID;
                 currRow.TrN_PodKod = this.SellerCode;

@@ -1,3 +1,5 @@
+using Biblioteka;
+
 namespace DokumentLibrary {
     
 
@@ -170,7 +172,7 @@ namespace DokumentLibrary {
                         if (import){
                             if (schemat.Isc_Typ == 1)
                             {
-
+                                importujRejestryVat();
                             } else if (schemat.Isc_Typ == 12)
                             {
                                   ProcesujAutomat(schemat, pokażForm);
@@ -188,7 +190,7 @@ namespace DokumentLibrary {
                         {
                             if (schemat.Isc_Typ == 1)
                             {
-
+                                importujDekrety();
                             }  
                         }
 
@@ -512,7 +514,7 @@ namespace DokumentLibrary {
                     komunikat += " rejestrów VAT ";
                 }
                 foreach (SymboleRow sRow in this.Symbole) {
-                    komunikat = komunikat + "/t/n " + sRow.Symbol;
+                    komunikat = komunikat + "\t\n " + sRow.Symbol;
                 }
                 komunikat += " Czy mimo to chcesz kontynować import ? ( opcja zalecana NIE)";
                 Log.LogAdd(komunikat, 0, "");
