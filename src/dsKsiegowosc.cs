@@ -144,6 +144,11 @@ namespace DokumentLibrary
             VatElem.Clear();
             dsKontrahenci.KontrahenciDataTable kontrahenci = Erp.ERP.kontrahenci.Kontrahenci;
             kontrahenci.Clear();
+            if (!File.Exists(filePath))
+            {
+                Log.LogAdd("Brak pliku do importu: " + filePath, 0, "");
+                return;
+            }
             Dictionary<string, VatNagRow> numery = new Dictionary<string, VatNagRow>();
             string[] lines = File.ReadAllLines(filePath, Encoding.UTF8);
             for (int i = 1; i < lines.Length; i++)
