@@ -396,7 +396,7 @@ namespace DokumentLibrary {
 
             /////CenaSp{n10.01}
             String cenaSP = getParametrPCMLine("CenaSp", line);
-            if (cenaSP != "")
+            if (ceNSU != "")
             {
                 try
                 {
