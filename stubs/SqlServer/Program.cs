@@ -201,7 +201,7 @@ class SqlServerStandIn
                 }
             }
         }
-        catch (Exception ex) when (ex is PostgresException || ex is NpgsqlException || ex is InvalidCastException || ex is ArgumentException)
+        catch (Exception ex)
         {
             t = new Tokens();
             t.Error(50000, ex.Message);
