@@ -164,6 +164,8 @@ namespace DokumentLibrary.Tests
             d.getElemFromiPos(iPos, "d1");
             Assert.Equal(new[] { "Mleko", "Chleb" }, d.Elements.Cast<dsDokument.ElementsRow>().Select(e => e.Name));
             Assert.Equal(2m, d.Elements[0].InvoiceQuantity);
+            d.getElemFromiPos(iPos, "brak");
+            Assert.Equal(2, d.Elements.Count);
         }
 
         [Fact]

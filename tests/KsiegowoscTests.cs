@@ -193,6 +193,13 @@ namespace DokumentLibrary.Tests
             Assert.Equal("S2", Jedna("select Map_Dziennik from dbo.Mapowanie"));
             k.usunMapowanie();
             Assert.Equal(0L, Jedna("select count(*) from dbo.Mapowanie"));
+
+            string select = dsKsiegowosc.MapowanieSelect;
+            dsKsiegowosc.MapowanieSelect = "select * from dbo.BrakTabeli";
+            Uzytkownik.Odpowiada(() => k.getMapowanie(), Uzytkownik.Odpowiedz("OK"));
+            dsKsiegowosc.MapowanieSelect = select;
+            Assert.Equal(0, k.Mapowanie.Count);
+            k.getMapowanie();
         }
 
         [Fact]
