@@ -155,6 +155,10 @@ namespace DokumentLibrary
         public static bool PolaczRemoteSql(dsSchematyImportu.ImportSchematRow schemat)
         {
             bool result = false;
+            // A connection that an earlier schema opened to its own server is not kept for this one.
+            if ((remoteConn != null) && (remoteConn != conn))
+                remoteConn.Close();
+            remoteConn = null;
             if (schemat.Isc_Typ == 1 || schemat.Isc_Kierunek == 1 && schemat.Isc_Serwer != "" && schemat.Isc_DB != "")
             {
                 if (!(schemat.Isc_Serwer == "" && schemat.Isc_DB == ""))
@@ -183,8 +187,8 @@ namespace DokumentLibrary
         public static bool PolaczRemoteSql(string Server, string database, string user, string password)
         {
             bool result = false;
-            // Only an open remoteConn is closed before it is replaced.
-            if ((remoteConn != null) && (remoteConn.State == ConnectionState.Open))
+            // Only an open remoteConn of its own, never the shared conn, is closed before it is replaced.
+            if ((remoteConn != null) && (remoteConn != conn) && (remoteConn.State == ConnectionState.Open))
                 remoteConn.Close();
 
             remoteConn = PolaczRemoteSqlDb(Server, database, user, password);

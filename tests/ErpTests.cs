@@ -19,6 +19,22 @@ namespace DokumentLibrary.Tests
         }
 
         [Fact]
+        public void PolaczRemoteSql_ASchemaWithItsOwnServer_KeepsTheSharedConnOpen_TheNextWithoutOneUsesItAgain()
+        {
+            dsSchematyImportu.ImportSchematRow zdalny = Schemat(3, 1);
+            zdalny.Isc_Serwer = TestErp.Serwer;
+            zdalny.Isc_DB = TestErp.Baza;
+            zdalny.Isc_User = "sa";
+            zdalny.Isc_Passwd = "haslo";
+            Assert.True(Erp.PolaczRemoteSql(Schemat(3, 12)));
+            Assert.True(Erp.PolaczRemoteSql(zdalny));
+            Assert.Equal(ConnectionState.Open, Erp.conn.State);
+            Assert.NotSame(Erp.conn, Erp.remoteConn);
+            Assert.True(Erp.PolaczRemoteSql(Schemat(3, 12)));
+            Assert.Same(Erp.conn, Erp.remoteConn);
+        }
+
+        [Fact]
         public void UruchomSchemat_EachRecordKindLandsInItsErpTable_ParmsFilter_UnknownKindOnlyLogged()
         {
             Sql("insert into dbo.CrmTaskImpView (Tsk_Temat) values ('a'), ('b'); insert into dbo.TowaryImpView (Twr_Kod, Twr_Grupa) values ('T1', 'A'), ('T2', 'B'), ('T3', 'A');" +
