@@ -96,19 +96,28 @@ namespace DokumentLibrary.Tests
         {
             Queue<Action<Form>> kolejka = new Queue<Action<Form>>(kroki);
             Form ostatni = null;
+            string nadmiarowy = null;
             using (Timer timer = new Timer { Interval = 150 })
             {
                 timer.Tick += (s, e) =>
                 {
                     Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal);
-                    if (f == null || f == ostatni || kolejka.Count == 0) return;
+                    if (f == null || f == ostatni) return;
                     ostatni = f;
-                    kolejka.Dequeue()(f);
+                    if (kolejka.Count > 0)
+                        kolejka.Dequeue()(f);
+                    else
+                    {
+                        // A dialog that no step expects is closed, and the test fails on it.
+                        nadmiarowy = f.Text;
+                        f.Close();
+                    }
                 };
                 timer.Start();
                 dzialanie();
             }
             Assert.Empty(kolejka);
+            Assert.Null(nadmiarowy);
         }
 
         public static T Kontrolka<T>(Form f, string nazwa) where T : Control
