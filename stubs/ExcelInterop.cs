@@ -12,6 +12,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         Workbooks Workbooks { get; }
         Workbook ActiveWorkbook { get; }
+        bool DisplayAlerts { get; set; }
         void Quit();
     }
 
