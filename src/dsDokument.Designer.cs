@@ -71,30 +71,36 @@ namespace DokumentLibrary {
                 sw.WriteLine("IloscLinii:"+Elements.Count);
                 
                 String linia;
-                foreach ( ElementsRow row in Elements){
-                    linia = "Linia:Kod{";
-                    if (row.EAN.Trim().Length > 0)
-                    {
-                        linia += row.EAN + "}";
+                try
+                {
+                    foreach ( ElementsRow row in Elements){
+                        linia = "Linia:Kod{";
+                        if (row.EAN.Trim().Length > 0)
+                        {
+                            linia += row.EAN + "}";
+                        }
+                        else if (row.CatalogNumber.Trim().Length > 0)
+                        {
+                            linia += row.CatalogNumber + "}";
+                        }
+                        else {
+                            linia += row.Code + "}";
+                        }
+                        if (row.Name.Trim().Length > 0) {
+                            linia += "Nazwa{" + row.Name.Trim() + "}";
+                        }
+                        linia += "Ilosc{" +  
+                            String.Format("{0:0.00}", row.InvoiceQuantity).Replace(",",".") + "}";
+                        if (row.InvoiceUnitNetPrice > 0) {
+                            linia += "Cena{n" + String.Format("{0:0.00}", row.InvoiceUnitNetPrice).Replace(",", ".") + "}";
+                        }
+                        sw.WriteLine(linia);
                     }
-                    else if (row.CatalogNumber.Trim().Length > 0)
-                    {
-                        linia += row.CatalogNumber + "}";
-                    }
-                    else {
-                        linia += row.Code + "}";
-                    }
-                    if (row.Name.Trim().Length > 0) {
-                        linia += "Nazwa{" + row.Name.Trim() + "}";
-                    }
-                    linia += "Ilosc{" +  
-                        String.Format("{0:0.00}", row.InvoiceQuantity).Replace(",",".") + "}";
-                    if (row.InvoiceUnitNetPrice > 0) {
-                        linia += "Cena{n" + String.Format("{0:0.00}", row.InvoiceUnitNetPrice).Replace(",", ".") + "}";
-                    }
-                    sw.WriteLine(linia);
                 }
-                sw.Close();
+                finally
+                {
+                    sw.Close();
+                }
 
                 if (MessageBox.Show("Czy oznaczyć dokument(y) jako wyeksportowane?", "Czy ustawić jako wyeksportowane?", 
                     MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes) {
@@ -337,7 +343,7 @@ namespace DokumentLibrary {
             {
                 try
                 {
-                    newrow.TaxRate = decimal.Parse(vat);
+                    newrow.TaxRate = decimal.Parse(vat, CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -350,7 +356,7 @@ namespace DokumentLibrary {
             {
                 try
                 {
-                    newrow.InvoiceQuantity = decimal.Parse(ilosc); //{1.000000}Cena{b31.68}
+                    newrow.InvoiceQuantity = decimal.Parse(ilosc, CultureInfo.InvariantCulture); //{1.000000}Cena{b31.68}
                 }
                 catch
                 {
@@ -383,7 +389,7 @@ namespace DokumentLibrary {
                 try
                 {
 
-                    newrow.NetAmount = decimal.Parse(ceNSU.Substring(1, ceNSU.Length - 1), System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+                    newrow.NetAmount = newrow.InvoiceQuantity * decimal.Parse(ceNSU.Substring(1, ceNSU.Length - 1), System.Globalization.CultureInfo.GetCultureInfo("en-US"));
                 }
                 catch
                 {
@@ -643,6 +649,7 @@ namespace DokumentLibrary {
                     this.TaxSummary.AddTaxSummaryRow(taxrow);
                 }
             } catch (Exception) {
+                throw;
             }
 
         }
@@ -660,16 +667,16 @@ namespace DokumentLibrary {
             p.WindowStyle = ProcessWindowStyle.Normal;
             p.CreateNoWindow = false;
 
-            int ExitCode;
+            int ExitCode = 0;
 
             using (Process proc = Process.Start(p))
             {
                 if (waitForExit)
                 {
                     proc.WaitForExit();
-                }
 
-                ExitCode = proc.ExitCode;
+                    ExitCode = proc.ExitCode;
+                }
             }
 
             return ExitCode;
@@ -759,6 +766,10 @@ namespace DokumentLibrary {
             {
                 sql += " FROM  cdn. RptZaznaczenia2 where RPZ2_GIDNumer = TrN_TrNId and  RpZ2_GUID = '" + escapeSql(Zaznaczenia) + "'";
             }
+            else
+            {
+                return;
+            }
 
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(sql, conn);
 
@@ -766,8 +777,9 @@ namespace DokumentLibrary {
             {
                 cmd.ExecuteScalar();
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("Błąd podczas oznaczania dokumentów jako wyeksportowane " + ex);
             }
 
            
@@ -876,8 +888,9 @@ namespace DokumentLibrary {
             {
                 lineList = iPosLib.LineInfo.getListForDocument(serwer, doc_id);
             }
-            catch {
-
+            catch (Exception ex) {
+                System.Diagnostics.Trace.WriteLine("Błąd pobierania pozycji dokumentu " + doc_id + ": " + ex, "iPos");
+                throw;
             }
             
             if (lineList.Count == 0)

@@ -71,7 +71,7 @@ namespace DokumentLibrary
 
         /// <summary>
         /// Imports the files of the list that are still to do, each confirmed in dokForm when
-        /// pokazEkran, and marks each imported one done.
+        /// pokazEkran, and marks each imported one done; a file that fails is logged and left to do.
         /// </summary>
         public void procesujPliki(dsSchematyImportu.ImportSchematRow schemat, bool pokazEkran)
         {
@@ -81,20 +81,27 @@ namespace DokumentLibrary
             foreach (DataRow row in dsPobieraniePlikow.PP.Pliki.Select("Stan = 1"))
             {
                 dsPobieraniePlikow.PlikiRow plik = (dsPobieraniePlikow.PlikiRow)row;
-                dsDokument dok = new dsDokument();
-                dok.readFilie(plik.SciezkaPliku, (dsSchematyImportu.TypSchematu)schemat.Isc_Typ);
-                bool zapisz = !pokazEkran;
-                if (pokazEkran)
+                try
                 {
-                    dokForm form = new dokForm();
-                    form.dsDokument1 = dok;
-                    form.ShowDialog();
-                    zapisz = form.zapisz;
+                    dsDokument dok = new dsDokument();
+                    dok.readFilie(plik.SciezkaPliku, (dsSchematyImportu.TypSchematu)schemat.Isc_Typ);
+                    bool zapisz = !pokazEkran;
+                    if (pokazEkran)
+                    {
+                        dokForm form = new dokForm();
+                        form.dsDokument1 = dok;
+                        form.ShowDialog();
+                        zapisz = form.zapisz;
+                    }
+                    if (zapisz)
+                    {
+                        int id = dok.zapiszDoErp(Erp.conn);
+                        dsPobieraniePlikow.PP.SaveAfterFileInfo(plik.SciezkaPliku, false, schemat, new dsSchematyImportu.ImportResoult(id, "", dok.Elements.Count), plik.NazwaPliku);
+                    }
                 }
-                if (zapisz)
+                catch (Exception ex)
                 {
-                    int id = dok.zapiszDoErp(Erp.conn);
-                    dsPobieraniePlikow.PP.SaveAfterFileInfo(plik.SciezkaPliku, false, schemat, new dsSchematyImportu.ImportResoult(id, "", dok.Elements.Count), plik.NazwaPliku);
+                    Biblioteka.Log.LogAdd("Błąd importu pliku " + plik.SciezkaPliku + ": " + ex, 2);
                 }
             }
             dsPobieraniePlikow.PP.Serializuj();

@@ -61,9 +61,18 @@ namespace DokumentLibrary.Tests
             string sciezka = Path.Combine(katalog, "pcm.txt");
             File.WriteAllLines(sciezka, new[] { "NrDok:FV/7", "Data:03.11.2026", "NazwaWystawcy:Alfa", "NIPWystawcy:5260250995", "TerminPlatn:14", "Magazyn:MAG",
                 "Linia:Nazwa{Mleko}Kod{5901234123457}Jm{szt}Vat{23}Ilosc{2.000000}Cena{b24.60}CenaSp{n30.00}",
-                "Linia:Nazwa{Chleb}Kod{5901234123464}Vat{23}Ilosc{1.000000}Cena{n5.00}" }, Encoding.GetEncoding(28592));
+                "Linia:Nazwa{Chleb}Kod{5901234123464}Vat{23}Ilosc{1.500000}Cena{n5.00}" }, Encoding.GetEncoding(28592));
             dsDokument d = new dsDokument();
-            d.readFilie(sciezka, dsSchematyImportu.TypSchematu.PCMarket);
+            System.Globalization.CultureInfo dotychczasowa = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("pl-PL");
+            try
+            {
+                d.readFilie(sciezka, dsSchematyImportu.TypSchematu.PCMarket);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = dotychczasowa;
+            }
             Assert.Equal("FV/7", d.InvoiceNumber);
             Assert.Equal(new DateTime(2026, 11, 3), d.SalesDate);
             Assert.Equal(14, d.InvoicePaymentTerms);
@@ -73,6 +82,7 @@ namespace DokumentLibrary.Tests
             Assert.Equal(20m, d.Elements[0].InvoiceUnitNetPrice);
             Assert.Equal(30m, d.Elements[0].SellPrice);
             Assert.Equal(5m, d.Elements[1].InvoiceUnitNetPrice);
+            Assert.Equal(new[] { 40m, 7.5m }, d.Elements.Cast<dsDokument.ElementsRow>().Select(e => e.NetAmount));
         }
 
         [Fact]
@@ -148,6 +158,12 @@ namespace DokumentLibrary.Tests
             Assert.Equal("Linia:Kod{A}Nazwa{Mleko}Ilosc{2.00}Cena{n10.00}", File.ReadAllLines(plik)[2]);
             Assert.Equal(1L, Jedna("select count(*) from cdn.TraNag where TrN_TS_Export is not null and TrN_TrNId = 1"));
             Assert.Equal(0L, Jedna("select count(*) from cdn.TraNag where TrN_TS_Export is not null and TrN_TrNId = 2"));
+
+            // Loaded by a query of its own, with neither an id nor a selection: nothing else is marked.
+            d = new dsDokument();
+            d.getFromDataBase(Erp.conn, 0, 0, "", NagQuery + " where MAG_Symbol = 'M1'", ElemQuery + " where MAG_Symbol = 'M1'");
+            Uzytkownik.Odpowiada(() => d.savePCMFormat(plik), Uzytkownik.Odpowiedz("Yes"));
+            Assert.Equal(0L, Jedna("select count(*) from cdn.TraNag where TrN_TS_Export is not null and TrN_TrNId = 2"));
         }
 
         [Fact]
@@ -202,6 +218,8 @@ namespace DokumentLibrary.Tests
         {
             Ecod("FV1", true);
             Ecod("FV2", false);
+            string niepelny = Ecod("FV0", true);
+            File.WriteAllText(niepelny, File.ReadAllText(niepelny).Replace("<NetAmount>6.00</NetAmount>", ""));
             Properties.Settings1.Default.ZrzutKatalog = katalog;
             Uzytkownik.Odpowiada(() => Erp.ERP.uruchomSchemat(Schemat(1, (int)dsSchematyImportu.TypSchematu.ECOD, "xml"), true, false, true, false),
                 Uzytkownik.Kliknij("bZapisz"), Uzytkownik.Kliknij("bAnuluj"));
@@ -213,7 +231,7 @@ namespace DokumentLibrary.Tests
             Assert.Equal(2, d.Elements.Count);
             dsPobieraniePlikow lista = new dsPobieraniePlikow();
             lista.Zaczytaj();
-            Assert.Equal(new[] { 2, 1 }, lista.Pliki.Cast<dsPobieraniePlikow.PlikiRow>().Select(p => p.Stan));
+            Assert.Equal(new[] { 1, 2, 1 }, lista.Pliki.Cast<dsPobieraniePlikow.PlikiRow>().Select(p => p.Stan));
 
             Uzytkownik.Odpowiada(() => Erp.ERP.dokument.procesujPlikiDomyslny(), Uzytkownik.Kliknij("bZapisz"));
             Assert.Equal("FV2", Jedna("select TrN_NumerPelny from cdn.TraNag where TrN_TrNId = 2"));
@@ -223,6 +241,7 @@ namespace DokumentLibrary.Tests
         public void UruchomProgram_ReturnsTheExitCode()
         {
             Assert.Equal(3, dsDokument.uruchomProgram("/bin/sh", "-c \"exit 3\""));
+            Assert.Equal(0, dsDokument.uruchomProgram("/bin/sleep", "1", false));
         }
     }
 }
