@@ -259,8 +259,8 @@ namespace DokumentLibrary {
             try {
                 object data = command.ExecuteScalar ();
                 this.ostatnieKsiegowanie = System.DateTime.Parse(data.ToString ());
-            } catch(System.Exception ) {
-
+            } catch(System.Exception ex) {
+                Log.LogAdd("Błąd podczas pobierania daty ostatniego księgowania " + ex, 0, "");
             }
 
         }
@@ -563,7 +563,8 @@ namespace DokumentLibrary {
             this.Id.Clear();
             try { 
                 adapterElem.Fill(this.Id);
-            } catch {
+            } catch(System.Exception ee) {
+                Log.LogAdd("Błąd podczas pobierania dokumentów do usunięcia przed importem " + ee, 0, "");
             }
             foreach (IdRow  row in this.Id) {
             Log.LogAdd(" usuwam", 0, "");
@@ -811,14 +812,20 @@ namespace DokumentLibrary {
                 {
                     plik = (dsPobieraniePlikow.PlikiRow)row;
 
-                    this.procesujPlik(plik.SciezkaPliku, false, false, schemat, pokazEkran);
+                    try
+                    {
+                        this.procesujPlik(plik.SciezkaPliku, false, false, schemat, pokazEkran);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Log.LogAdd("Błąd podczas przetwarzania pliku " + plik.SciezkaPliku + " " + ex, 0, "");
+                    }
                 }
                 dsPobieraniePlikow.PP.Serializuj();
             }
-            catch
+            catch (System.Exception ex)
             {
-          
-                    
+                Log.LogAdd("Błąd podczas przetwarzania plików " + ex, 0, "");
             }
             finally
             {

@@ -209,6 +209,7 @@ namespace DokumentLibrary.Tests
             File.WriteAllLines(Path.Combine(katalog, "a.txt"), new[] { naglowek, "FV/1/2026;2026-11-03;202611;SPRZEDAZ;2;5260250995;Alfa Sp. z o.o.;23;100.00;23.00",
                 "FV/1/2026;2026-11-03;202611;SPRZEDAZ;2;5260250995;Alfa Sp. z o.o.;8;50.00;4.00", "FV/2/2026;2026-11-05;202611;SPRZEDAZ;2;7740001454;Beta S.A.;23;10.00;2.30" });
             File.WriteAllLines(Path.Combine(katalog, "b.txt"), new[] { naglowek, "FV/3/2026;2026-11-06;202611;SPRZEDAZ;2;5260250995;Alfa Sp. z o.o.;23;1.00;0.23" });
+            File.WriteAllLines(Path.Combine(katalog, "0.txt"), new[] { naglowek, "FV/0/2026;03.11.2026;202611;SPRZEDAZ;2;5260250995;Alfa Sp. z o.o.;23;1.00;0.23" });
             Properties.Settings1.Default.ZrzutKatalog = katalog;
             Erp.ERP.uruchomSchemat(Schemat(3, 12, "txt"), false, false, true, false);
             Assert.Equal(new[] { "5260250995", "7740001454" }, Kolumna("select Knt_Kod from cdn.Kontrahenci order by 1"));
@@ -216,7 +217,7 @@ namespace DokumentLibrary.Tests
                 "(select count(*) from cdn.VatElem e where e.VaT_VaNID = n.VaN_VaNID) from cdn.VatNag n order by 1"));
             dsPobieraniePlikow lista = new dsPobieraniePlikow();
             lista.Zaczytaj();
-            Assert.Equal(new[] { "a.txt 2", "b.txt 2" }, lista.Pliki.Cast<dsPobieraniePlikow.PlikiRow>().Select(p => p.NazwaPliku + " " + p.Stan));
+            Assert.Equal(new[] { "0.txt 1", "a.txt 2", "b.txt 2" }, lista.Pliki.Cast<dsPobieraniePlikow.PlikiRow>().Select(p => p.NazwaPliku + " " + p.Stan));
 
             Properties.Settings1.Default.ZrzutKatalog = "";
             Uzytkownik.Odpowiada(() => Erp.ERP.uruchomSchemat(Schemat(3, 12, "txt"), false, false, true, false), f => f.Close());
