@@ -113,7 +113,7 @@ namespace DokumentLibrary
             this.nudPorcje.Size = new System.Drawing.Size(85, 20);
             this.nudPorcje.TabIndex = 8;
             this.nudPorcje.Value = new decimal(new int[] { 10, 0, 0, 0 });
-            this.nudPorcje.ValueChanged += new System.EventHandler(this.numericUpDown1_ValueChanged);
+            this.nudPorcje.ValueChanged += new System.EventHandler(this.nudPorcje_ValueChanged);
             // 
             // cbPorcjami
             // 

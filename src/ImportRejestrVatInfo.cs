@@ -79,7 +79,7 @@ namespace DokumentLibrary
             this.Close();
         }
 
-        private void numericUpDown1_ValueChanged(object sender, EventArgs e)
+        private void nudPorcje_ValueChanged(object sender, EventArgs e)
         {
 
         }

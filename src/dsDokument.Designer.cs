@@ -118,7 +118,7 @@ namespace DokumentLibrary {
 
             ArrayList docList = new System.Collections.ArrayList();
             
-            dsDokument b = nrdokIx >= 0 ? null : new dsDokument();
+            dsDokument dokument = nrdokIx >= 0 ? null : new dsDokument();
             string nrDok="";
 
 
@@ -133,22 +133,22 @@ namespace DokumentLibrary {
 
                     if (nrDok != nrKol) { // nowy nagłówek
 
-                        if (b != null)
+                        if (dokument != null)
                         {
-                            docList.Add(b);
+                            docList.Add(dokument);
                         }
-                        b = new dsDokument();
+                        dokument = new dsDokument();
                         nrDok = nrKol;
 
-                        b.InvoiceNumber = nrDok;
-                        b.format = dsDokument.Format.KOLEKTOR;
-                        b.SalesDate = DateTime.Today;
-                        b.InvoiceDate = DateTime.Today;
-                        b.InvoicePaymentDueDate = DateTime.Today;
+                        dokument.InvoiceNumber = nrDok;
+                        dokument.format = dsDokument.Format.KOLEKTOR;
+                        dokument.SalesDate = DateTime.Today;
+                        dokument.InvoiceDate = DateTime.Today;
+                        dokument.InvoicePaymentDueDate = DateTime.Today;
                     
                     }
                 }
-                ElementsRow newrow = b.Elements.NewElementsRow();
+                ElementsRow newrow = dokument.Elements.NewElementsRow();
 
                 if (kodIdx >= 0)
                 {
@@ -194,23 +194,23 @@ namespace DokumentLibrary {
                 {
                     newrow.NetAmount =(newrow.InvoiceQuantity * newrow.InvoiceUnitNetPrice);
                 }
-                b.Elements.AddElementsRow(newrow);
+                dokument.Elements.AddElementsRow(newrow);
 
                 System.Console.WriteLine("\t" + line);
             }
 
-            if (b != null) {
-                docList.Add(b);
+            if (dokument != null) {
+                docList.Add(dokument);
             }
 
             string doFile = "";
 
-            foreach (dsDokument b2 in docList)
+            foreach (dsDokument dok in docList)
             {
                 bool zapisz = !showConfirmation;
                 if (showConfirmation) {
                     dokForm form = new dokForm();
-                    form.dsDokument1 = b2;
+                    form.dsDokument1 = dok;
                     form.ShowDialog();
                     zapisz = form.zapisz;
                 }
@@ -218,11 +218,11 @@ namespace DokumentLibrary {
                 if (zapisz)
                 {
                     String target = sciezkaWyjscia + "Doc_";
-                    if (b2.InvoiceNumber.Trim() != "")
-                        target += b2.InvoiceNumber.Trim() + ".txt";
+                    if (dok.InvoiceNumber.Trim() != "")
+                        target += dok.InvoiceNumber.Trim() + ".txt";
                     else
                         target += "kolektor.txt";
-                    b2.savePCMFormat(target);
+                    dok.savePCMFormat(target);
                     doFile += "," + target;
                 }
             }

@@ -236,10 +236,10 @@ namespace DokumentLibrary {
                 sel +=" where Vat_VaNID in ( select VaN_VaNId from [dbo].[VatNagImpView2] where VaN_DeklRokMies = "+(rok*100 + miesiac)+")";
             }
 
-            System.Data.SqlClient.SqlDataAdapter adapterDekElem = new System.Data.SqlClient.SqlDataAdapter(sel, conn);
+            System.Data.SqlClient.SqlDataAdapter adapterVatElem = new System.Data.SqlClient.SqlDataAdapter(sel, conn);
             this.VatElem.Clear();
             try {
-                adapterDekElem.Fill(this.VatElem);
+                adapterVatElem.Fill(this.VatElem);
             } catch(System.Exception e) {
                 System.Windows.Forms.MessageBox.Show("Bład podczas pobierania nagłówków :" + e);
             }
@@ -502,8 +502,8 @@ namespace DokumentLibrary {
                 sel = "select  VaN_Rejestr as Symbol from dbo.VatNagImpView where VaN_Rejestr NOT IN (  select GrU_Nazwa from CDN.Grupy where GrU_Typ = VaN_Typ) GROUP BY VaN_Rejestr ";
             }
             this.Symbole.Clear();
-            System.Data.SqlClient.SqlDataAdapter adapterDekElem = new System.Data.SqlClient.SqlDataAdapter(sel, Erp.remoteConn);
-            adapterDekElem.Fill(this.Symbole);
+            System.Data.SqlClient.SqlDataAdapter adapterSymbole = new System.Data.SqlClient.SqlDataAdapter(sel, Erp.remoteConn);
+            adapterSymbole.Fill(this.Symbole);
             bool ok = true;
             if (this.Symbole.Count > 0) {
                 string komunikat = "W Optimie należy brakuje definicji następujących ";
@@ -591,8 +591,8 @@ namespace DokumentLibrary {
                 Log.LogAdd("Błąd podczas próby pobrania informacjo o powtórnym imporcie " + ee, 0, "");
                 return;
             }
-            PowtornyImportPytanieForm ff = new PowtornyImportPytanieForm();
-            bool czyza = false;
+            PowtornyImportPytanieForm pytanie = new PowtornyImportPytanieForm();
+            bool usunieto = false;
 
             foreach (ImportElemRow eRow in this.ImportElem) {
                 Log.LogAdd(eRow.IdentyfikatorKsiegowy + " był już importowany", 0, "");
@@ -601,14 +601,14 @@ namespace DokumentLibrary {
                 if (eRow.ImE_TSImport < eRow.ImE_TSOptima) { //został zmieniony w Optimie
                     Log.LogAdd(eRow.IdentyfikatorKsiegowy + " był modyfikowany w Optimie", 0, "");
                     //zapytaj usera 
-                    if (!ff.Zapamietaj) {
-                        ff.NumerDok = eRow.IdentyfikatorKsiegowy;
-                        ff.ShowDialog();
+                    if (!pytanie.Zapamietaj) {
+                        pytanie.NumerDok = eRow.IdentyfikatorKsiegowy;
+                        pytanie.ShowDialog();
                     }
-                    if (ff.Odp == PowtornyImportPytanieForm.Odpowiedz.Zastap) {
+                    if (pytanie.Odp == PowtornyImportPytanieForm.Odpowiedz.Zastap) {
                         kasuj = true;
                         Log.LogAdd(eRow.IdentyfikatorKsiegowy + " zostanie zastąpiony : Decyzja użytkownika ", 0, "");
-                    } else if (ff.Odp == PowtornyImportPytanieForm.Odpowiedz.Pomin) {
+                    } else if (pytanie.Odp == PowtornyImportPytanieForm.Odpowiedz.Pomin) {
                         kasuj = false;
                         this.dodajImportDoLoga(r, eRow.NewDokId, 0, impSes, dsKsiegowosc.StanImportu.poniety);
                         Log.LogAdd(eRow.IdentyfikatorKsiegowy + " zostani pominięty przy tym i następnym imporcie : Decyzja użytkownika informacja w logu została zaktualizowana", 0, "");
@@ -619,7 +619,7 @@ namespace DokumentLibrary {
                 }
                 if (kasuj)
                 { //kasuj
-                    czyza = true;
+                    usunieto = true;
                     Log.LogAdd(eRow.IdentyfikatorKsiegowy + " jest usuwany ", 0, "");
                     if (r == RodzajImportu.Dekrety)
                     {
@@ -633,7 +633,7 @@ namespace DokumentLibrary {
                     this.wycofajLoga(eRow);
                 }
             }
-            if (czyza) {
+            if (usunieto) {
                 Log.LogAdd("Sesja Optimy zostaje wyzerowana ", 0, "");
                 
             }
@@ -709,9 +709,9 @@ namespace DokumentLibrary {
 
         public void getMapowanie(){
              this.Mapowanie.Clear();
-            System.Data.SqlClient.SqlDataAdapter adapterKategorie = new System.Data.SqlClient.SqlDataAdapter(MapowanieSelect, Erp.remoteConn);
+            System.Data.SqlClient.SqlDataAdapter adapterMapowanie = new System.Data.SqlClient.SqlDataAdapter(MapowanieSelect, Erp.remoteConn);
             try {
-                adapterKategorie.Fill(this.Mapowanie);
+                adapterMapowanie.Fill(this.Mapowanie);
             } catch(System.Exception ) {
                 System.Windows.Forms.MessageBox.Show("Wystapił błąd podczas pobierania mapowania ");
             }
@@ -769,12 +769,12 @@ namespace DokumentLibrary {
 
 
         public void tworzPustyMapowanie(RodzajImportu typ, string dziennik, string Symbole) {
-            MapowanieRow ner = this.Mapowanie.NewMapowanieRow();
-            ner.Map_Typ = (int)typ;
-            ner.Map_Dziennik = dziennik;
-            ner.Map_Symbole =Symbole;
-            this.Mapowanie.AddMapowanieRow(ner);
-            this.cuurrentMapowanie = ner;
+            MapowanieRow nowyRow = this.Mapowanie.NewMapowanieRow();
+            nowyRow.Map_Typ = (int)typ;
+            nowyRow.Map_Dziennik = dziennik;
+            nowyRow.Map_Symbole =Symbole;
+            this.Mapowanie.AddMapowanieRow(nowyRow);
+            this.cuurrentMapowanie = nowyRow;
         }
 
 
