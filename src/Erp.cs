@@ -149,7 +149,7 @@ namespace DokumentLibrary
 
 
         /// <summary>
-        /// Because &amp;&amp; binds tighter than ||, Isc_Typ == 1 tries a remote connection even
+        /// Because &amp;&amp; binds tighter than ||, an SQL source (Isc_Typ 1) tries a remote connection even
         /// with empty server and database; the inner check then skips it only when both are empty.
         /// </summary>
         public static bool PolaczRemoteSql(dsSchematyImportu.ImportSchematRow schemat)
@@ -159,7 +159,7 @@ namespace DokumentLibrary
             if ((remoteConn != null) && (remoteConn != conn))
                 remoteConn.Close();
             remoteConn = null;
-            if (schemat.Isc_Typ == 1 || schemat.Isc_Kierunek == 1 && schemat.Isc_Serwer != "" && schemat.Isc_DB != "")
+            if (schemat.Isc_Typ == (int)dsSchematyImportu.TypSchematu.SQL || schemat.Isc_Kierunek == 1 && schemat.Isc_Serwer != "" && schemat.Isc_DB != "")
             {
                 if (!(schemat.Isc_Serwer == "" && schemat.Isc_DB == ""))
                     result = PolaczRemoteSql(schemat.Isc_Serwer, schemat.Isc_DB, schemat.Isc_User, schemat.Isc_Passwd);

@@ -170,10 +170,10 @@ namespace DokumentLibrary {
                 public void uruchomSchematVat(dsSchematyImportu.ImportSchematRow schemat, bool pokażForm = false, string parms = "", bool ekranPosredni = false, bool import = true, bool procedura = true, bool loguj = false) {
                     if (schemat.Isc_Kierunek == 0) { 
                         if (import){
-                            if (schemat.Isc_Typ == 1)
+                            if (schemat.Isc_Typ == (int)dsSchematyImportu.TypSchematu.SQL)
                             {
                                 importujRejestryVat();
-                            } else if (schemat.Isc_Typ == 12)
+                            } else if (schemat.Isc_Typ == (int)dsSchematyImportu.TypSchematu.Unifactor)
                             {
                                   ProcesujAutomat(schemat, pokażForm);
                             }
@@ -188,7 +188,7 @@ namespace DokumentLibrary {
                     if (schemat.Isc_Kierunek == 0) {
                         if (import)
                         {
-                            if (schemat.Isc_Typ == 1)
+                            if (schemat.Isc_Typ == (int)dsSchematyImportu.TypSchematu.SQL)
                             {
                                 importujDekrety();
                             }  
@@ -893,7 +893,7 @@ namespace DokumentLibrary {
 
 
         public void readFilie(string filePath, dsSchematyImportu.ImportSchematRow schemat) {
-            if (schemat.Isc_Typ == 12) {
+            if (schemat.Isc_Typ == (int)dsSchematyImportu.TypSchematu.Unifactor) {
                 this.importUnifactor(filePath, schemat);
             }
         }
