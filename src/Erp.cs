@@ -210,7 +210,6 @@ namespace DokumentLibrary
             string connectionString;
             // The password is left out of the log on purpose; only its label is written.
             Log.LogAdd("Serwer " + Server + ", baza: " + database + ", uzytkownik :" + user + " hasło: ", 3, "LogowanieSQL");
-            connectionString = "";
 
 
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();

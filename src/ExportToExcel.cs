@@ -39,18 +39,15 @@ namespace DokumentLibrary
                         // DoEvents keeps the UI responsive on large grids but lets user input run
                         // mid-export.
                         System.Windows.Forms.Application.DoEvents();
-                        string columnName = string.Empty;
-                        columnName = column.HeaderText;
+                        string columnName = column.HeaderText;
                         strLine = strLine + columnName + '\t'.ToString();
                     }
                 }
                 Microsoft.VisualBasic.FileSystem.PrintLine(1, strLine);
-                int i = 0;
                 // dgv is used here without the null check above, so a null grid throws at this point.
                 foreach (DataGridViewRow row in dgv.Rows)
                 {
                     System.Windows.Forms.Application.DoEvents();
-                    i = 0;
                     strLine = string.Empty;
                     // The cast requires row header values to be strings or null; any other type
                     // throws.

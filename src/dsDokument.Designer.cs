@@ -383,26 +383,25 @@ namespace DokumentLibrary {
                 }
 
             }
-            String ceNSU = getParametrPCMLine("Cena", line);
-            if (ceNSU != "")
+            if (cena != "")
             {
                 try
                 {
 
-                    newrow.NetAmount = newrow.InvoiceQuantity * decimal.Parse(ceNSU.Substring(1, ceNSU.Length - 1), System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+                    newrow.NetAmount = newrow.InvoiceQuantity * decimal.Parse(cena.Substring(1, cena.Length - 1), System.Globalization.CultureInfo.GetCultureInfo("en-US"));
                 }
                 catch
                 {
                 }
 
-                if (ceNSU.StartsWith("b")) {
+                if (cena.StartsWith("b")) {
                     newrow.NetAmount = newrow.NetAmount / ((100 + newrow.TaxRate) / 100);
                 }
             }
 
             /////CenaSp{n10.01}
             String cenaSP = getParametrPCMLine("CenaSp", line);
-            if (ceNSU != "")
+            if (cena != "")
             {
                 try
                 {
@@ -623,7 +622,7 @@ namespace DokumentLibrary {
                     { 
                     }
                     
-                    newrow.InvoiceUnitNetPrice = decimal.Parse(lineItem["InvoiceUnitNetPrice"].InnerText, CultureInfo.InvariantCulture); ;
+                    newrow.InvoiceUnitNetPrice = decimal.Parse(lineItem["InvoiceUnitNetPrice"].InnerText, CultureInfo.InvariantCulture);
                     newrow.TaxRate = decimal.Parse(lineItem["TaxRate"].InnerText, CultureInfo.InvariantCulture);
                     newrow.TaxAmount = decimal.Parse(lineItem["TaxAmount"].InnerText, CultureInfo.InvariantCulture);
                     newrow.NetAmount = decimal.Parse(lineItem["NetAmount"].InnerText, CultureInfo.InvariantCulture);

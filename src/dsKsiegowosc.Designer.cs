@@ -178,8 +178,6 @@ namespace DokumentLibrary {
                                   ProcesujAutomat(schemat, pokażForm);
                             }
                          }
-    
-                         if (procedura) { }
                     }
             
                 }
@@ -193,8 +191,6 @@ namespace DokumentLibrary {
                                 importujDekrety();
                             }  
                         }
-
-                        if (procedura) { }
                     }
 
 
@@ -435,7 +431,6 @@ namespace DokumentLibrary {
         }
 
         public void importujDekrety(int ile) {
-            if (ile > 0) {}
             Log.LogAdd("Rozpoczynam import Dekretów :"+System.DateTime.Now+" Operator:"+Erp.ERP.getOperator().Akronim, 0, "");
             Log.LogAdd("Połączenie do Bazy", 0, "");
             Erp.ERP.PolaczSql();
@@ -468,11 +463,6 @@ namespace DokumentLibrary {
                 }
       
                     if (dsKsiegowosc.box.Importuj  || ile >0) {
-                        if (ile >0) {
-
-                        } else {
-                        } 
-                    
                         if (dsKsiegowosc.box.Agreguj) {
                             this.getDekElemFromDB(Erp.remoteConn, false, true);
                         }
@@ -480,13 +470,8 @@ namespace DokumentLibrary {
                         this.saveDekToOptima(sesja, dsKsiegowosc.box.Paczka, dsKsiegowosc.box.SesjaPoKazdym, ile, dsKsiegowosc.box.Rodzaj, dsKsiegowosc.box.Rejestr, dsKsiegowosc.box.DataOd, dsKsiegowosc.box.DataDo, dsKsiegowosc.box.Rozliczaj);
                         int ile2 = this.ZamknijSesjeImportu(sesja);
                         Log.LogAdd("Zamknięto sesje importu. Zaimportowoano :" + ile2 + " dokumentów", 0, "");
-                    }  else {
-
                     }
 
-            }
-            if (dsKsiegowosc.kkk == 0)
-            { 
             }
         }
 
@@ -676,7 +661,7 @@ namespace DokumentLibrary {
         public void wycofajLoga(ImportElemRow eRow) {
             System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand("update dbo.ImpElem set ImE_Stan = -1 where ImE_Id = " + eRow.ImE_Id, Erp.remoteConn);
             try {
-                object licznik = command.ExecuteScalar();
+                command.ExecuteScalar();
             } catch(System.Exception ex) {
                  Log.LogAdd("Wystąpił błąd podczas wycofywania importu " + eRow.IdentyfikatorKsiegowy + " ," + ex, 0, "");
             }
@@ -728,7 +713,7 @@ namespace DokumentLibrary {
                     id.Value = this.cuurrentMapowanie.Map_Id;
                     command.Parameters.Add(id);
                     try {
-                        object licznik = command.ExecuteScalar();
+                        command.ExecuteScalar();
                     } catch(System.Exception ex) {
                         System.Windows.Forms.MessageBox.Show("Wsytąpił błąd podczas usuwania mapowania " + ex);
                     }
@@ -759,7 +744,7 @@ namespace DokumentLibrary {
                 System.Data.SqlClient.SqlParameter Sym = new System.Data.SqlClient.SqlParameter("@Symbole", this.cuurrentMapowanie.Map_Symbole);
                 command.Parameters.Add(Sym);
                 try {
-                    object licznik = command.ExecuteScalar();
+                    command.ExecuteScalar();
                 } catch(System.Exception ex) {
                     System.Windows.Forms.MessageBox.Show("Wsytąpił błąd podczas aktualizaowania mapowania " + ex);
                 }
@@ -865,17 +850,10 @@ namespace DokumentLibrary {
             if (zapis){
                 dsPobieraniePlikow.PP.Zaczytaj();
             }
-            dokForm frm = new DokumentLibrary.dokForm();
-
             Log.LogAdd("czytam plik  " + filePath + ". Proszę o cierpliwość", 0, "");
          
             this.readFilie(filePath, schemat);
-            bool procesuj = !pokazEkran;
-
-            if (pokazEkran) {
-                
-            }
-            procesuj = true;
+            bool procesuj = true;
             if (procesuj) {
                 Log.LogAdd("zapisuje do optima plik " + filePath, 0, "");
                 if (Erp.ERP.kontrahenci.Kontrahenci.Count > 0) {
